@@ -218,6 +218,7 @@ namespace UnityEngine
     {
         public static void Quit()
         {
+            Console.WriteLine("Application: quit");
             Engine.quit = true;
         }
     }
