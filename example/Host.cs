@@ -39,11 +39,12 @@ public static class Host
         book.iconGroup = Add<CanvasGroup>("Icons");
         book.pages = new Sprite[0];
         string[] books = { "seargorge", "fish" };
+        int[] pageCounts = { 3, 2 };
         book.icons = new Book.BookIcon[books.Length];
         for (int b = 0; b < books.Length; b++)
         {
             book.icons[b] = new Book.BookIcon { bookId = books[b], group = Add<CanvasGroup>(books[b] + "Icon"), star = Add<Image>(books[b] + "Star") };
-            for (int num = 1; num <= 3 - b; num++)
+            for (int num = 1; num <= pageCounts[b]; num++)
             {
                 Page page = Add<Page>(books[b] + num);
                 page.bookId = books[b];
