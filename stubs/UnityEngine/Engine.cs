@@ -23,7 +23,6 @@ namespace UnityEngine
             scene.Clear();
             coroutines.Clear();
             pressed.Clear();
-            down.Clear();
             quit = false;
             Time.time = 0;
         }
@@ -67,7 +66,7 @@ namespace UnityEngine
                 scene.Remove(gameObject);
                 Console.WriteLine(gameObject.name + ": destroyed");
             }
-            coroutines.RemoveAll(c => c.done || !scene.Contains(c.owner.gameObject));
+            coroutines.RemoveAll(c => c.stack.Count == 0 || !scene.Contains(c.owner.gameObject));
         }
 
         static void Send(MonoBehaviour behaviour, string message, params object[] args)
@@ -160,7 +159,6 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal float resumeAt;
-        internal bool done;
 
         /// <summary>Runs to the next yield; a yielded IEnumerator runs to its end first.</summary>
         internal void Advance()
@@ -181,7 +179,6 @@ namespace UnityEngine
                 resumeAt = Time.time + (current is WaitForSeconds wait ? wait.seconds : 0);
                 return;
             }
-            done = true;
         }
     }
 
