@@ -51,13 +51,13 @@ public class Book : MonoBehaviour
 
     public void Update()
     {
-        // Guards keep page inside 0..pages.Length-1, so NextPage and PreviousPage never index past
-        // either end.
-        if (Input.GetMouseButtonDown(0) && page < pages.Length - 1)
+        // Pages flip only while the book is raised; guards keep page inside 0..pages.Length-1, so
+        // NextPage and PreviousPage never index past either end.
+        if (raised && Input.GetMouseButtonDown(0) && page < pages.Length - 1)
         {
             NextPage();
         }
-        if (Input.GetMouseButtonDown(1) && page > 0)
+        if (raised && Input.GetMouseButtonDown(1) && page > 0)
         {
             PreviousPage();
         }

@@ -91,11 +91,12 @@ public class BookTests : GameTest
     }
 
     [Fact]
-    public void QHidesTheBookAndShowsTheIcons()
+    public void QHidesTheBookAndShowsTheIconsAndAHiddenBookDoesNotFlip()
     {
-        Run("walk seargorge1", "key 1", "key q");
+        Run("walk seargorge1", "walk seargorge2", "key 1", "key q", "click 0");
         Assert.Equal(1, Count("BookShow: BookRaised False"));
         Assert.Equal(1, Get<CanvasGroup>("Icons").alpha);
+        Assert.Equal(0, book.page);
     }
 
     [Fact]
