@@ -117,8 +117,7 @@ public class Book : MonoBehaviour
             List<Sprite> sprites = new List<Sprite>();
             // Page numbers are sorted, so sprites load in ascending order; e.g. found {3,1} loads
             // bookId/1 then bookId/3.
-            int[] pages = foundPages[bookId];
-            foreach (int num in pages)
+            foreach (int num in foundPages[bookId])
             {
                 sprites.Add(Resources.Load<Sprite>(bookId + "/" + num));
             }
