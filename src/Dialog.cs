@@ -61,10 +61,9 @@ public class Dialog : MonoBehaviour
         // segments, and a line without ")" or a number fails to parse.
         if (longSegment != null && longSegment != string.Empty)
         {
-            string[] longSegmentList = longSegment.Split('\n');
             List<Segment> finalSegments = new List<Segment>();
 
-            foreach (string str in longSegmentList)
+            foreach (string str in longSegment.Split('\n'))
             {
                 // Split limit 2 keeps later ")" characters inside the spoken text.
                 var split = new Regex("\\)").Split(str, 2);
@@ -109,7 +108,6 @@ public class Dialog : MonoBehaviour
     {
         // talkerId indexes talkers directly, so it must lie in 0..talkers.Length-1.
         Talker talker = talkers[segment.talkerId];
-        Text textBox = talker.textBox;
         talker.boxAnimator.SetBool("Talking", true);
 
         string[] words = segment.text.Split(' ');
@@ -117,7 +115,7 @@ public class Dialog : MonoBehaviour
         // added.
         for (int i = 1; i <= words.Length; i++)
         {
-            textBox.text = string.Join(" ", words.Take(i).ToArray());
+            talker.textBox.text = string.Join(" ", words.Take(i).ToArray());
 
             // Counts vowel runs as syllables, clamped to 1..3; "banana" splits into 4 parts,
             // giving 3.
